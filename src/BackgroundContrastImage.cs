@@ -1,0 +1,31 @@
+/*
+ * Tints the Image to stand out from the ScenesManager fill colour: it doubles each channel when
+ * the average is below 0.5, otherwise squares it and scales by 0.8, leaving alpha unchanged.
+ */
+using UnityEngine.UI;
+using UnityEngine;
+
+[RequireComponent(typeof(Image))]
+public class BackgroundContrastImage : MonoBehaviour
+{
+    void Start()
+    {
+        Color c = ScenesManager.instance.fill.color;
+        float avg = (c.r + c.g + c.b) / 3;
+        if (avg < 0.5f)
+        {
+            c.r *= 2;
+            c.g *= 2;
+            c.b *= 2;
+        }
+        else
+        {
+            c.r = (c.r * c.r) * 0.8f;
+            c.g = (c.g * c.g) * 0.8f;
+            c.b = (c.b * c.b) * 0.8f;
+        }
+        var i = GetComponent<Image>();
+        i.color = c;
+    }
+
+}

@@ -1,0 +1,33 @@
+/*
+ * Tells the player how many skips were received, filling the localized message with the count and
+ * a matching word form. The mask starts at the message and moves to the OK button after showing.
+ */
+using UnityEngine;
+using UnityEngine.UI;
+
+public class GotSkipsDialog : MaskedWindow
+{
+	[Space]
+	public Text messageLabel = null;
+    public GameObject okButton = null;
+
+	[HideInInspector]
+	public int skipsCount;
+
+	protected override void Start()
+	{
+		base.Start();
+        mask.transform.position = messageLabel.transform.position;
+
+		string skipEnding = MyUtils.GetNumericEnding(skipsCount, (string)Strings.Get("Skip_One"),
+						(string)Strings.Get("Skip_Two"),
+						(string)Strings.Get("Skip_Five"));
+		messageLabel.text = string.Format((string)Strings.Get("GotSkipsDialog_Message"), skipsCount, skipEnding);
+    }
+
+    protected override void ShowWindowComplete()
+    {
+        base.ShowWindowComplete();
+        mask.transform.position = okButton.transform.position;
+    }
+}

@@ -1,0 +1,26 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class LevelItem : MonoBehaviour
+{
+    public Action<LevelItem> OnSelect;
+    public Image frame;
+    public Text title;
+    [HideInInspector]
+    public LevelProfile level;
+    [HideInInspector]
+    public int index = -1;
+
+    protected virtual void Start()
+    {
+    }
+
+    public void OnButtonClick()
+    {
+        if (OnSelect != null)
+        {
+            OnSelect(this);
+        }
+    }
+}
