@@ -1,0 +1,64 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Text.RegularExpressions;
+using Xunit;
+
+/// <summary>
+/// Plays the game through the host, as a player would: each launch is a new process that reads
+/// the commands and prints what happens. Launches of one GameRun share a progress folder.
+/// </summary>
+public class GameRun
+{
+    public readonly string prefsDir = Path.Combine(Path.GetTempPath(), "puzzle-tests", Guid.NewGuid().ToString("N"));
+    public readonly Dictionary<string, string> environment = new Dictionary<string, string>();
+
+    public GameRun(string prefs = null)
+    {
+        Directory.CreateDirectory(prefsDir);
+        if (prefs != null)
+            File.WriteAllText(PrefsFile, prefs);
+    }
+
+    public string PrefsFile => Path.Combine(prefsDir, "prefs.json");
+
+    /// <summary>A run where the levels up to count are completed.</summary>
+    public static GameRun WithCompleted(int count, string more = "")
+    {
+        var levels = new List<string>();
+        for (int i = 1; i <= count; i++)
+            levels.Add("{\\\"id\\\":\\\"" + i + "\\\",\\\"s\\\":1,}");
+        return new GameRun("{\"Preset.Info\":\"{\\\"lvs\\\":[" + string.Join(",", levels) + "]}\"" + more + "}");
+    }
+
+    public string Launch(string commands)
+    {
+        var info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\"")
+        {
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            RedirectStandardError = true,
+        };
+        info.Environment["PLAYERPREFS_DIR"] = prefsDir;
+        info.Environment["http_proxy"] = "http://127.0.0.1:9";
+        info.Environment["LANG"] = "C.UTF-8";
+        foreach (var pair in environment)
+            info.Environment[pair.Key] = pair.Value;
+        using Process process = Process.Start(info);
+        var error = process.StandardError.ReadToEndAsync();
+        process.StandardInput.Write(commands.Replace("; ", "\n") + "\n");
+        process.StandardInput.Close();
+        string output = process.StandardOutput.ReadToEnd();
+        Assert.True(process.WaitForExit(60000), "the host did not end");
+        Assert.DoesNotContain("error:", output + error.Result);
+        return output;
+    }
+
+    /// <summary>The line that `show` printed for the named object, last one first.</summary>
+    public static string Line(string output, string name)
+    {
+        MatchCollection matches = Regex.Matches(output, @"^ *" + Regex.Escape(name) + @"( .*)?$", RegexOptions.Multiline);
+        return matches.Count == 0 ? null : matches[matches.Count - 1].Value.Trim();
+    }
+}
