@@ -16,6 +16,9 @@ public static class Scenes
         { "Empty", () => { } },
         { "Lobby", Lobby },
         { "About", About },
+        { "EpisodesList", Lists.EpisodesList },
+        { "LevelsList", Lists.LevelsList },
+        { "Level", Level },
     };
 
     /// <summary>Hooks the builders up and loads the boot scene.</summary>
@@ -50,7 +53,11 @@ public static class Scenes
         app.SetActive(true);
     }
 
-    static Camera SceneCamera(Transform parent)
+    static void Level()
+    {
+    }
+
+    public static Camera SceneCamera(Transform parent)
     {
         GameObject go = Child(parent, "Camera", 0, 0, typeof(Camera));
         go.tag = "MainCamera";

@@ -10,6 +10,7 @@ public static class Windows
     public static void Register()
     {
         Resources.RegisterPrefab("Windows/ConfirmDialog", ConfirmDialog);
+        Lists.RegisterWindows();
     }
 
     static GameObject ConfirmDialog()
