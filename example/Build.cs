@@ -55,13 +55,14 @@ public static class Build
     }
 
     /// <summary>A window root with its background (an outside click), container and, when masked, mask.</summary>
-    public static T Window<T>(string name) where T : CenterWindow
+    public static T Window<T>(string name, bool outsideClick = true) where T : CenterWindow
     {
         GameObject root = Root(name);
         T window = root.AddComponent<T>();
         Image background = Image(root.transform, "Background", new Color(0, 0, 0, 0.5f));
         window.background = background.gameObject.AddComponent<CanvasGroup>();
-        background.gameObject.AddComponent<UIButton>().onClick.AddPersistentListener(window, "OnOutsideClick");
+        if (outsideClick)
+            background.gameObject.AddComponent<UIButton>().onClick.AddPersistentListener(window, "OnOutsideClick");
         window.container = Child(root.transform, "Container").AddComponent<CanvasGroup>();
         if (window is MaskedWindow masked)
             masked.mask = Child(root.transform, "Mask");

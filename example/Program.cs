@@ -180,7 +180,10 @@ public static class Program
                     parts.Add("camera " + camera.backgroundColor);
                     break;
                 case CanvasGroup group:
-                    parts.Add("alpha " + Mathf.Round(group.alpha * 100) / 100);
+                    parts.Add("alpha " + Mathf.Round(group.alpha * 100) / 100 + (group.transform.position == Vector3.zero ? "" : " at " + group.transform.position));
+                    break;
+                case HandAnimation hand:
+                    parts.Add("at " + hand.transform.position);
                     break;
                 case ColorArea area:
                     parts.Add(area.filled ? "filled" : "unfilled");

@@ -18,7 +18,7 @@ public static class Scenes
         { "About", About },
         { "EpisodesList", Lists.EpisodesList },
         { "LevelsList", Lists.LevelsList },
-        { "Level", Level },
+        { "Level", LevelScene.Build },
     };
 
     /// <summary>Hooks the builders up and loads the boot scene.</summary>
@@ -51,10 +51,6 @@ public static class Scenes
 
         root.SetActive(true);
         app.SetActive(true);
-    }
-
-    static void Level()
-    {
     }
 
     public static Camera SceneCamera(Transform parent)

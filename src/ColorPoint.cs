@@ -382,6 +382,7 @@ public class ColorPoint : MonoBehaviour
 
 	public void DestroyPoint()
 	{
+		StopAllCoroutines();
 		if (blinkTween != null)
 		{
 			blinkTween.Kill(false);
