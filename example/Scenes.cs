@@ -76,6 +76,9 @@ public static class Scenes
         lobby.playButton = Button(ui, "PlayButton", lobby, "OnPlayButtonClick", "Lobby_Play", 0, -4);
         lobby.aboutButton = Button(ui, "AboutButton", lobby, "OnAboutButtonClick", "Lobby_About", -3, -7);
         Button(ui, "OurGamesButton", lobby, "OnOurGamesButtonClick", "Lobby_OurGames", 3, -7);
+        GameObject settings = Child(ui, "SettingsButton", 4, 8);
+        settings.AddComponent<UIButton>().onClick.AddPersistentListener(settings.AddComponent<SettingsButton>(), "OnButtonClick");
+        Label(settings.transform, "Label", "Lobby_Settings");
         root.SetActive(true);
     }
 

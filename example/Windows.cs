@@ -15,6 +15,55 @@ public static class Windows
         Resources.RegisterPrefab("Windows/PauseWindow", PauseWindow);
         Resources.RegisterPrefab("Windows/ReviewWindow", ReviewWindow);
         Resources.RegisterPrefab("Windows/TutorialMessageWindow", TutorialMessageWindow);
+        Resources.RegisterPrefab("Windows/SettingsWindow", SettingsWindow);
+        Resources.RegisterPrefab("Windows/LanguagesWindow", LanguagesWindow);
+        Resources.RegisterPrefab("Windows/AppodealWindow", AppodealWindow);
+        Resources.RegisterPrefab("Windows/AppodealAnswerWindow", AppodealAnswerWindow);
+    }
+
+    static GameObject SettingsWindow()
+    {
+        SettingsWindow window = Window<SettingsWindow>("SettingsWindow");
+        Transform container = window.container.transform;
+        Label(container, "Title", "Settings_Title", 0, 3);
+        window.languageButton = Button(container, "LanguageButton", window, "OnLanguageButtonClick", "Settings_Language", 0, 1);
+        window.consentButton = Button(container, "ConsentButton", window, "OnConsentButtonClick", "Settings_Consent", 0, -1);
+        return window.gameObject;
+    }
+
+    static GameObject LanguagesWindow()
+    {
+        LanguagesWindow window = Window<LanguagesWindow>("LanguagesWindow");
+        Transform container = window.container.transform;
+        Label(container, "Title", "Languages_Title", 0, 3);
+        window.maskPosition = Child(container, "MaskPosition", 0, 3).transform;
+        GameObject button = Child(container, "LanguageButton");
+        LanguagesWindowButton languageButton = button.AddComponent<LanguagesWindowButton>();
+        button.AddComponent<UIButton>().onClick.AddPersistentListener(languageButton, "OnButtonClick");
+        languageButton.icon = Image(button.transform, "Icon", Color.white, -1.5f, 0);
+        languageButton.label = Label(button.transform, "Label");
+        window.sourceButton = button;
+        return window.gameObject;
+    }
+
+    static GameObject AppodealWindow()
+    {
+        AppodealWindow window = Window<AppodealWindow>("AppodealWindow");
+        Transform container = window.container.transform;
+        window.message = Label(container, "Message", "Appodeal_Message", 0, 2);
+        Button(container, "LearnMoreButton", window, "OnLearnMoreLinkClick", "Appodeal_LearnMore", 0, 0.5f);
+        window.noButton = Button(container, "NoButton", window, "OnNoButtonClick", "Appodeal_No", -2, -1);
+        window.yesButton = Button(container, "YesButton", window, "OnYesButtonClick", "Appodeal_Yes", 2, -1);
+        return window.gameObject;
+    }
+
+    static GameObject AppodealAnswerWindow()
+    {
+        AppodealAnswerWindow window = Window<AppodealAnswerWindow>("AppodealAnswerWindow");
+        Transform container = window.container.transform;
+        window.message = Label(container, "Message", null, 0, 1);
+        window.okButton = Button(container, "OkButton", window, "Close", "Appodeal_OK", 0, -1);
+        return window.gameObject;
     }
 
     static GameObject PauseWindow()

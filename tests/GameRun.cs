@@ -55,9 +55,16 @@ public class GameRun
         return output;
     }
 
-    /// <summary>The line that `show` printed for the named object, last one first.</summary>
-    public static string Line(string output, string name)
+    public static string FirstScene(string output) => Regex.Match(output, @"scene: (\w+)").Groups[1].Value;
+
+    /// <summary>The last line that `show` printed for the named object, or for the first one of that name below parent.</summary>
+    public static string Line(string output, string name, string parent = null)
     {
+        if (parent != null)
+        {
+            Match below = Regex.Match(output, @"^( *)" + Regex.Escape(parent) + @"( .*)?\n((\1 .*\n)*)", RegexOptions.Multiline);
+            return below.Success ? Regex.Match(below.Groups[3].Value, @"^ *" + Regex.Escape(name) + @"( .*)?$", RegexOptions.Multiline).Value.Trim() : null;
+        }
         MatchCollection matches = Regex.Matches(output, @"^ *" + Regex.Escape(name) + @"( .*)?$", RegexOptions.Multiline);
         return matches.Count == 0 ? null : matches[matches.Count - 1].Value.Trim();
     }

@@ -9,7 +9,7 @@ public class LevelTests
     public void FirstLaunchOpensLevelOneWithItsColourAndHand()
     {
         string[] shows = new GameRun().Launch("wait 2; show; wait 1.5; show").Split("App\n");
-        Assert.StartsWith("scene: Level", shows[0]);
+        Assert.Equal("Level", GameRun.FirstScene(shows[0]));
         Assert.Equal("Camera camera #f4f1ea", GameRun.Line(shows[1], "Camera"));
         Assert.Equal("Hand at (-1.99, 0.98, 0)", GameRun.Line(shows[1], "Hand"));
         Assert.Equal("Hand at (-0, -2.99, 0)", GameRun.Line(shows[2], "Hand"));
@@ -45,7 +45,7 @@ public class LevelTests
         Assert.StartsWith("Content alpha 0.", GameRun.Line(shows[1], "Content"));
         Assert.Contains("scene: Level", shows[1]);
         Assert.Equal("Title \"Two colours\" #3e5470", GameRun.Line(shows[2], "Title"));
-        Assert.StartsWith("scene: Lobby", run.Launch("wait 1"));
+        Assert.Equal("Lobby", GameRun.FirstScene(run.Launch("wait 1")));
     }
 
     [Fact]

@@ -7,7 +7,7 @@ public class LobbyTests
     public void LaterLaunchOpensTheLobby()
     {
         string output = GameRun.WithCompleted(1).Launch("wait 1");
-        Assert.StartsWith("scene: Lobby", output);
+        Assert.Equal("Lobby", GameRun.FirstScene(output));
     }
 
     [Fact]

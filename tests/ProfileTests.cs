@@ -13,11 +13,11 @@ public class ProfileTests
         Profile.Init();
         Profile.CompleteAll();
         Assert.All(Profile.preset.levels, l => Assert.Equal(LevelState.Completed, l.state));
-        Assert.StartsWith("scene: Lobby", run.Launch("wait 1"));
+        Assert.Equal("Lobby", GameRun.FirstScene(run.Launch("wait 1")));
 
         Profile.Reset();
         Assert.All(Profile.preset.levels, l => Assert.Equal(LevelState.Uncompleted, l.state));
-        Assert.StartsWith("scene: Level", run.Launch("wait 1"));
+        Assert.Equal("Level", GameRun.FirstScene(run.Launch("wait 1")));
     }
 
     [Fact]

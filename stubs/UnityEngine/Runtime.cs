@@ -297,7 +297,15 @@ namespace UnityEngine
             request = client.GetStringAsync(url);
         }
 
-        public bool isDone => request.IsCompleted;
+        /// <summary>Waits for the answer, so that the request takes no game time and runs go the same way each time.</summary>
+        public bool isDone
+        {
+            get
+            {
+                ((IAsyncResult)request).AsyncWaitHandle.WaitOne();
+                return true;
+            }
+        }
 
         public string text => request.IsCompletedSuccessfully ? request.Result : string.Empty;
 
