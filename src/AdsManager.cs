@@ -202,6 +202,7 @@ public class AdsManager : MonoBehaviour, IBannerAdListener, IInterstitialAdListe
         Appodeal.disableWriteExternalStoragePermissionCheck();
         Appodeal.setBannerCallbacks(this);
         Appodeal.setInterstitialCallbacks(this);
+        Appodeal.setRewardedVideoCallbacks(this);
         Appodeal.setAutoCache(Appodeal.INTERSTITIAL, false);
         Appodeal.setAutoCache(Appodeal.REWARDED_VIDEO, false);
 
@@ -445,6 +446,9 @@ public class AdsManager : MonoBehaviour, IBannerAdListener, IInterstitialAdListe
     public void onRewardedVideoFinished(double amount, string name)
     {
         Debug.Log("onRewardedVideoFinished: amount = " + amount + ", name = " + name);
+        Profile.skipsCount += (int)amount;
+        var gotSkipsDialog = (GotSkipsDialog)WindowsManager.ShowWindow("GotSkipsDialog");
+        gotSkipsDialog.skipsCount = (int)amount;
     }
 
     public void onRewardedVideoClosed(bool finished)
