@@ -112,7 +112,7 @@ public class ColorPoint : MonoBehaviour
 		}
 
 		springJoint.gameObject.SetActive(true);
-		touchMask.gameObject.SetActive(true);
+		touchMask.gameObject.SetActive(_isActive);
 
 		if (innerPoint != null)
 		{

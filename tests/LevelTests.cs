@@ -115,4 +115,60 @@ public class LevelTests
         Assert.Equal("Message \"A dot fills only the shape of its own colour\" #ffffff", GameRun.Line(output.Split("App\n")[1], "Message"));
         Assert.NotNull(GameRun.Line(output, "StartMessageChapter"));
     }
+
+    /// <summary>Opens a level from the lists, with every level before it completed.</summary>
+    static string Open(int level) =>
+        "wait 1; click PlayButton; wait 1; click EpisodeItem" + (level - 1) / 3 + "; wait 1; click LevelItem" + (level - 1) % 3 + "; wait 2";
+
+    [Fact]
+    public void LinkedAreasFillTogetherDotsInsideAFilledAreaBurstAndTheLastAreaWins()
+    {
+        string output = GameRun.WithCompleted(2).Launch(Open(3) + "; key Escape; wait 0.5; click ContinueButton; wait 0.5; drag Point2 0 -3; wait 0.1; show; wait 2; show; drag Point1 -2.5 2; wait 2; show");
+        string[] shows = output.Split("App\n");
+        Assert.Contains("window: PauseWindow", shows[0]);
+        Assert.NotNull(GameRun.Line(shows[1], "Point3"));
+        Assert.Null(GameRun.Line(shows[2], "Point3"));
+        Assert.Equal("Area2 unfilled", GameRun.Line(shows[2], "Area2"));
+        Assert.DoesNotContain("sound: win", shows[0] + shows[1]);
+        Assert.Equal("Area1 filled", GameRun.Line(shows[3], "Area1"));
+        Assert.Equal("Area2 filled", GameRun.Line(shows[3], "Area2"));
+        Assert.Equal("Fill mesh #e5533d", GameRun.Line(shows[3], "Fill", "Area2"));
+        Assert.Contains("sound: win", output);
+    }
+
+    [Fact]
+    public void DoubleTapSpreadsTheGroupAndEndsItsHint()
+    {
+        string output = GameRun.WithCompleted(3).Launch(Open(4) + "; show; tap Point1; tap Point1; wait 2; show; drag Point2 0 -6; wait 2; show");
+        string[] shows = output.Split("App\n");
+        Assert.Equal("Message \"Double tap the dot\" #ffffff", GameRun.Line(shows[1], "Message"));
+        Assert.NotNull(GameRun.Line(shows[1], "DoubleTap"));
+        Assert.Null(GameRun.Line(shows[1], "Point2"));
+        Assert.Null(GameRun.Line(shows[2], "DoubleTap"));
+        Assert.Null(GameRun.Line(shows[2], "TutorialMessageWindow"));
+        Assert.NotEqual(GameRun.Line(shows[2], "Point2").Split(" at ")[1], GameRun.Line(shows[2], "Point3").Split(" at ")[1]);
+        Assert.Null(GameRun.Line(shows[3], "TutorialMessageWindow"));
+    }
+
+    [Fact]
+    public void ByOrderDotsAppearOneAfterAnother()
+    {
+        string output = GameRun.WithCompleted(4).Launch(Open(5) + "; show; drag Point1 -2.9 1.6; wait 1; show");
+        string[] shows = output.Split("App\n");
+        Assert.NotNull(GameRun.Line(shows[1], "Point1"));
+        Assert.Null(GameRun.Line(shows[1], "Point2"));
+        Assert.Equal("Point2 at (0, -4, 0)", GameRun.Line(shows[2], "Point2"));
+        Assert.Null(GameRun.Line(shows[2], "Point3"));
+    }
+
+    [Fact]
+    public void ANestedDotComesOutOfItsParentAndAfterTheLastLevelTheFirstFollows()
+    {
+        string output = GameRun.WithCompleted(5).Launch(Open(6) + "; show; drag Point1 -2.3 1.6; wait 1; show; drag Point2 2.3 1.6; wait 5; click TouchMask; wait 2; show");
+        string[] shows = output.Split("App\n");
+        Assert.Matches(@"\n      Point2 at \(0, -3.4, -0.15\)", shows[1]);
+        Assert.Matches(@"\n    Point2 at ", shows[2]);
+        Assert.Contains("sound: win", shows[2]);
+        Assert.Equal("Title \"First dot\" #bbb6ac", GameRun.Line(shows[3], "Title", "Level"));
+    }
 }

@@ -56,10 +56,11 @@ public class SettingsTests
     [Fact]
     public void BannerShowsOutsideLevelsOnly()
     {
-        string output = new GameRun().Launch("wait 2; click PauseButton; wait 0.5; click HomeButton; wait 2");
+        string output = new GameRun().Launch("wait 2; click PauseButton; wait 0.5; click HomeButton; wait 2; click PlayButton; wait 1; click EpisodeItem0; wait 1; click LevelItem0; wait 1");
         string[] parts = output.Split("window: PauseWindow");
         Assert.DoesNotContain("BANNER_BOTTOM", parts[0]);
-        Assert.Contains("ads: show BANNER_BOTTOM", parts[1]);
+        Assert.Contains("ads: show BANNER_BOTTOM", parts[1].Split("scene: Lobby")[0]);
+        Assert.EndsWith("ads: hide BANNER_BOTTOM\nscene: Level\n", output);
     }
 
     [Fact]
