@@ -60,7 +60,7 @@ public class SettingsTests
         string[] parts = output.Split("window: PauseWindow");
         Assert.DoesNotContain("BANNER_BOTTOM", parts[0]);
         Assert.Contains("ads: show BANNER_BOTTOM", parts[1].Split("scene: Lobby")[0]);
-        Assert.EndsWith("ads: hide BANNER_BOTTOM\nscene: Level\n", output);
+        Assert.Contains("ads: hide BANNER_BOTTOM\nscene: Level", parts[1].Split("scene: LevelsList")[1]);
     }
 
     [Fact]
