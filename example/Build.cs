@@ -47,6 +47,26 @@ public static class Build
         return go;
     }
 
+    /// <summary>A button with BackButton, which loads the scene on a click (and on Escape while no window is open).</summary>
+    public static GameObject BackButton(Transform parent, string name, string scene, string key, float x = 0, float y = 0)
+    {
+        GameObject go = Child(parent, name, x, y);
+        BackButton back = go.AddComponent<BackButton>();
+        back.scene = scene;
+        go.AddComponent<UIButton>().onClick.AddPersistentListener(back, "OnButtonClick");
+        Label(go.transform, "Label", key);
+        return go;
+    }
+
+    /// <summary>A button with SettingsButton, which opens the settings window.</summary>
+    public static GameObject SettingsButton(Transform parent, string key, float x = 0, float y = 0)
+    {
+        GameObject go = Child(parent, "SettingsButton", x, y);
+        go.AddComponent<UIButton>().onClick.AddPersistentListener(go.AddComponent<SettingsButton>(), "OnButtonClick");
+        Label(go.transform, "Label", key);
+        return go;
+    }
+
     public static Image Image(Transform parent, string name, Color color, float x = 0, float y = 0)
     {
         Image image = Child(parent, name, x, y).AddComponent<Image>();

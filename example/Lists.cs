@@ -23,7 +23,7 @@ public static class Lists
         Scenes.SceneCamera(root.transform).gameObject.AddComponent<ScenesBackgroundCamera>();
         Transform ui = Canvas(root.transform);
         Label(ui, "Title", "EpisodesList_Title", 0, 8);
-        Back(ui, "Lobby");
+        BackButton(ui, "BackButton", "Lobby", "Back", -4, 8);
         Transform items = Child(ui, "Items").transform;
 
         CompletedEpisodeItem completed = EpisodeItem<CompletedEpisodeItem>(items, "CompletedEpisodeItem");
@@ -53,7 +53,7 @@ public static class Lists
         Transform ui = Canvas(root.transform);
         list.episodeLabel = Label(ui, "EpisodeLabel", null, 0, 8.5f);
         list.title = Label(ui, "Title", null, 0, 7.5f);
-        Back(ui, "EpisodesList");
+        BackButton(ui, "BackButton", "EpisodesList", "Back", -4, 8);
         list.jsonButton = Button(ui, "JsonButton", list, "OnJsonButtonClick", null, -3, -8.5f);
         list.switchButton = Button(ui, "SwitchButton", list, "OnSwitchButtonClick", null, 3, -8.5f);
         list.switchLabel = Label(list.switchButton.transform, "Label");
@@ -76,15 +76,6 @@ public static class Lists
         list.sourceUncompletedLevelItem = uncompleted.gameObject;
         list.sourceLockedLevelItem = locked.gameObject;
         root.SetActive(true);
-    }
-
-    /// <summary>A back button like the About scene's, to the named scene.</summary>
-    static void Back(Transform ui, string scene)
-    {
-        GameObject back = Child(ui, "BackButton", -4, 8);
-        back.AddComponent<BackButton>().scene = scene;
-        back.AddComponent<UIButton>().onClick.AddPersistentListener(back.GetComponent<BackButton>(), "OnButtonClick");
-        Label(back.transform, "Label", "Back");
     }
 
     static T EpisodeItem<T>(Transform parent, string name) where T : EpisodeItem

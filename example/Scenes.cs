@@ -76,9 +76,7 @@ public static class Scenes
         lobby.playButton = Button(ui, "PlayButton", lobby, "OnPlayButtonClick", "Lobby_Play", 0, -4);
         lobby.aboutButton = Button(ui, "AboutButton", lobby, "OnAboutButtonClick", "Lobby_About", -3, -7);
         Button(ui, "OurGamesButton", lobby, "OnOurGamesButtonClick", "Lobby_OurGames", 3, -7);
-        GameObject settings = Child(ui, "SettingsButton", 4, 8);
-        settings.AddComponent<UIButton>().onClick.AddPersistentListener(settings.AddComponent<SettingsButton>(), "OnButtonClick");
-        Label(settings.transform, "Label", "Lobby_Settings");
+        SettingsButton(ui, "Lobby_Settings", 4, 8);
         root.SetActive(true);
     }
 
@@ -92,10 +90,7 @@ public static class Scenes
         Transform list = Child(ui, "List").transform;
         about.sourceRoleItem = Item(list, "RoleItem");
         about.sourceNameItem = Item(list, "NameItem");
-        GameObject back = Child(ui, "BackButton", -4, 8);
-        back.AddComponent<BackButton>().scene = "Lobby";
-        back.AddComponent<UIButton>().onClick.AddPersistentListener(back.GetComponent<BackButton>(), "OnButtonClick");
-        Label(back.transform, "Label", "Back");
+        BackButton(ui, "BackButton", "Lobby", "Back", -4, 8);
         root.SetActive(true);
 
         GameObject Item(Transform parent, string name)

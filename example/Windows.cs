@@ -72,17 +72,9 @@ public static class Windows
         Transform container = window.container.transform;
         Label(container, "Title", "Pause_Title", 0, 3);
         Button(container, "ContinueButton", window, "Close", "Pause_Continue", 0, 1.5f);
-        GameObject levels = Child(container, "LevelsButton", 0, 0);
-        levels.AddComponent<BackButton>().scene = "LevelsList";
-        levels.AddComponent<UIButton>().onClick.AddPersistentListener(levels.GetComponent<BackButton>(), "OnButtonClick");
-        Label(levels.transform, "Label", "Pause_Levels");
-        GameObject home = Child(container, "HomeButton", 0, -1.5f);
-        home.AddComponent<BackButton>().scene = "Lobby";
-        home.AddComponent<UIButton>().onClick.AddPersistentListener(home.GetComponent<BackButton>(), "OnButtonClick");
-        Label(home.transform, "Label", "Pause_Home");
-        GameObject settings = Child(container, "SettingsButton", 0, -3);
-        settings.AddComponent<UIButton>().onClick.AddPersistentListener(settings.AddComponent<SettingsButton>(), "OnButtonClick");
-        Label(settings.transform, "Label", "Pause_Settings");
+        BackButton(container, "LevelsButton", "LevelsList", "Pause_Levels", 0, 0);
+        BackButton(container, "HomeButton", "Lobby", "Pause_Home", 0, -1.5f);
+        SettingsButton(container, "Pause_Settings", 0, -3);
         return window.gameObject;
     }
 
