@@ -24,11 +24,14 @@ public class GameRun
     public string PrefsFile => Path.Combine(prefsDir, "prefs.json");
 
     /// <summary>A run where the levels up to count are completed.</summary>
-    public static GameRun WithCompleted(int count, string more = "")
+    public static GameRun WithCompleted(int count, string more = "") => WithStates(new string('1', count), more);
+
+    /// <summary>A run whose levels have these states in order ('0' uncompleted, '1' completed, '2' skipped).</summary>
+    public static GameRun WithStates(string states, string more = "")
     {
         var levels = new List<string>();
-        for (int i = 1; i <= count; i++)
-            levels.Add("{\\\"id\\\":\\\"" + i + "\\\",\\\"s\\\":1,}");
+        for (int i = 0; i < states.Length; i++)
+            levels.Add("{\\\"id\\\":\\\"" + (i + 1) + "\\\",\\\"s\\\":" + states[i] + ",}");
         return new GameRun("{\"Preset.Info\":\"{\\\"lvs\\\":[" + string.Join(",", levels) + "]}\"" + more + "}");
     }
 

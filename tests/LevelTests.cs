@@ -51,7 +51,7 @@ public class LevelTests
     [Fact]
     public void TheFifthCompletedLevelAsksForAReviewFirst()
     {
-        var run = new GameRun("{\"Preset.Info\":\"{\\\"lvs\\\":[{\\\"id\\\":\\\"2\\\",\\\"s\\\":1},{\\\"id\\\":\\\"3\\\",\\\"s\\\":1},{\\\"id\\\":\\\"4\\\",\\\"s\\\":1},{\\\"id\\\":\\\"5\\\",\\\"s\\\":1}]}\"}");
+        var run = GameRun.WithStates("01111");
         string output = run.Launch(FillLevel1 + "; show; click RateButton; wait 2; show");
         string[] shows = output.Split("App\n");
         Assert.Contains("window: ReviewWindow", output);
@@ -66,9 +66,9 @@ public class LevelTests
     [Fact]
     public void LaterClosesTheReviewAndItIsNotAskedAgainForTheSameCount()
     {
-        var run = new GameRun("{\"Preset.Info\":\"{\\\"lvs\\\":[{\\\"id\\\":\\\"2\\\",\\\"s\\\":1},{\\\"id\\\":\\\"3\\\",\\\"s\\\":1},{\\\"id\\\":\\\"4\\\",\\\"s\\\":1},{\\\"id\\\":\\\"5\\\",\\\"s\\\":1}]}\",\"Profile.Info\":\"{\\\"sc\\\":3,\\\"rv\\\":0,\\\"rl\\\":5}\"}");
+        var run = GameRun.WithStates("01111", ",\"Profile.Info\":\"{\\\"sc\\\":3,\\\"rv\\\":0,\\\"rl\\\":5}\"");
         Assert.DoesNotContain("ReviewWindow", run.Launch(FillLevel1));
-        run = new GameRun("{\"Preset.Info\":\"{\\\"lvs\\\":[{\\\"id\\\":\\\"2\\\",\\\"s\\\":1},{\\\"id\\\":\\\"3\\\",\\\"s\\\":1},{\\\"id\\\":\\\"4\\\",\\\"s\\\":1},{\\\"id\\\":\\\"5\\\",\\\"s\\\":1}]}\"}");
+        run = GameRun.WithStates("01111");
         string output = run.Launch(FillLevel1 + "; click LaterButton; wait 1; show");
         Assert.DoesNotContain("url:", output);
         Assert.Null(GameRun.Line(output.Split("App\n")[1], "ReviewWindow"));

@@ -6,13 +6,8 @@ using Xunit;
 public class ListsTests
 {
     /// <summary>A run whose levels have these states in order ('1' completed, '2' skipped), with that many skips.</summary>
-    static GameRun Run(string states, int skips, string more = "")
-    {
-        var levels = new List<string>();
-        for (int i = 0; i < states.Length; i++)
-            levels.Add("{\\\"id\\\":\\\"" + (i + 1) + "\\\",\\\"s\\\":" + states[i] + ",}");
-        return new GameRun("{\"Preset.Info\":\"{\\\"lvs\\\":[" + string.Join(",", levels) + "]}\",\"Profile.Info\":\"{\\\"sc\\\":" + skips + "}\"" + more + "}");
-    }
+    static GameRun Run(string states, int skips, string more = "") =>
+        GameRun.WithStates(states, ",\"Profile.Info\":\"{\\\"sc\\\":" + skips + "}\"" + more);
 
     /// <summary>What `show` printed for the named object and everything below it.</summary>
     static string Item(string show, string name) => Regex.Match(show, @"^( *)" + name + @"( .*)?\n(\1 .*\n)*", RegexOptions.Multiline).Value;
