@@ -250,6 +250,10 @@ public class Level : MonoBehaviour
 
 	void CheckWin()
 	{
+		if (this.completed)
+		{
+			return;
+		}
 		this.completed = true;
 
 		for (int i = 0; i < this.areas.Count; i++)

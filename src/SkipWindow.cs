@@ -1,7 +1,7 @@
 /*
- * Offers to open a locked level or episode early. It costs one skip for each uncompleted level
- * before the target, and is possible while the last uncompleted level's index plus the skips
- * reaches the target's index. Without enough skips a rewarded video brings more.
+ * Offers to open a locked level or episode early. It costs the target's index less the last
+ * uncompleted level's index, and is possible while the skips reach that cost, the rule the locked
+ * items tint by. Without enough skips a rewarded video brings more.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -26,14 +26,7 @@ public class SkipWindow : MaskedWindow
 		base.Start();
 		string targetId = skipToLevel != null ? skipToLevel.id : skipToEpisode.levels[0].id;
 		targetIndex = Info.GetGeneralLevelIndex(targetId);
-		cost = 0;
-		for (int i = 0; i < targetIndex; i++)
-		{
-			if (Profile.preset.GetLevel(Info.GetLevelByGeneralIndex(i).id).state == LevelState.Uncompleted)
-			{
-				cost++;
-			}
-		}
+		cost = targetIndex - Info.GetGeneralLevelIndex(Profile.lastLevel.id);
 		Profile.OnSkipsCountChange += OnSkipsCountChange;
 		Localizing.OnLanguageChange += OnSkipsCountChange;
 		OnSkipsCountChange();

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text.RegularExpressions;
 using Xunit;
 
 public class LevelTests
@@ -121,19 +122,18 @@ public class LevelTests
         "wait 1; click PlayButton; wait 1; click EpisodeItem" + (level - 1) / 3 + "; wait 1; click LevelItem" + (level - 1) % 3 + "; wait 2";
 
     [Fact]
-    public void LinkedAreasFillTogetherDotsInsideAFilledAreaBurstAndTheLastAreaWins()
+    public void LinkedAreasFillTogetherDotsInsideAFilledAreaBurstAndTheLastAreaWinsOnce()
     {
-        string output = GameRun.WithCompleted(2).Launch(Open(3) + "; key Escape; wait 0.5; click ContinueButton; wait 0.5; drag Point2 0 -3; wait 0.1; show; wait 2; show; drag Point1 -2.5 2; wait 2; show");
+        string output = GameRun.WithCompleted(2).Launch(Open(3) + "; key Escape; wait 0.5; click ContinueButton; wait 0.5; drag Point1 -2.5 2; wait 0.1; show; drag Point2 1.5 -3; wait 0.1; show; wait 2; show");
         string[] shows = output.Split("App\n");
         Assert.Contains("window: PauseWindow", shows[0]);
-        Assert.NotNull(GameRun.Line(shows[1], "Point3"));
-        Assert.Null(GameRun.Line(shows[2], "Point3"));
-        Assert.Equal("Area2 unfilled", GameRun.Line(shows[2], "Area2"));
+        Assert.Equal("Area2 filled", GameRun.Line(shows[1], "Area2"));
+        Assert.Equal("Fill mesh #e5533d", GameRun.Line(shows[1], "Fill", "Area2"));
+        Assert.Equal("Area3 unfilled", GameRun.Line(shows[1], "Area3"));
         Assert.DoesNotContain("sound: win", shows[0] + shows[1]);
-        Assert.Equal("Area1 filled", GameRun.Line(shows[3], "Area1"));
-        Assert.Equal("Area2 filled", GameRun.Line(shows[3], "Area2"));
-        Assert.Equal("Fill mesh #e5533d", GameRun.Line(shows[3], "Fill", "Area2"));
-        Assert.Contains("sound: win", output);
+        Assert.NotNull(GameRun.Line(shows[2], "Point3"));
+        Assert.Null(GameRun.Line(shows[3], "Point3"));
+        Assert.Single(Regex.Matches(output, "sound: win"));
     }
 
     [Fact]

@@ -62,19 +62,19 @@ public class ListsTests
     }
 
     [Fact]
-    public void SkipsMustReachTheTargetAndCostOneForEachUncompletedLevelBeforeIt()
+    public void SkipsMustReachTheTargetAndCostItsDistanceFromTheLastUncompletedLevel()
     {
         var run = Run("102", 3);
         string output = run.Launch("wait 1; click PlayButton; wait 1; click EpisodeItem1; wait 1; show; click LevelItem2; wait 0.5; show; click Background; wait 0.5; click LevelItem1; wait 0.5; show; click SkipButton; wait 1");
         string[] shows = output.Split("App\n");
         Assert.Contains("Background image #f2cf91", Item(shows[1], "LevelItem1"));
         Assert.Contains("Background image #526271", Item(shows[1], "LevelItem2"));
-        Assert.Equal("Message \"Skip to this level for 3 skips? You have 3 skips.\" #ffffff", GameRun.Line(shows[2], "Message"));
+        Assert.Equal("Message \"Skip to this level for 4 skips? You have 3 skips.\" #ffffff", GameRun.Line(shows[2], "Message"));
         Assert.DoesNotContain("SkipButton", shows[2]);
-        Assert.Equal("Message \"Skip to this level for 2 skips? You have 3 skips.\" #ffffff", GameRun.Line(shows[3], "Message"));
+        Assert.Equal("Message \"Skip to this level for 3 skips? You have 3 skips.\" #ffffff", GameRun.Line(shows[3], "Message"));
         Assert.Contains("scene: Level\n", shows[3]);
         Assert.Contains("{'id':'2','s':2,},{'id':'3','s':2,},{'id':'4','s':2,},{'id':'5','s':0,}", Progress(run));
-        Assert.Contains("'sc':1,", Progress(run));
+        Assert.Contains("'sc':0,", Progress(run));
     }
 
     [Fact]
