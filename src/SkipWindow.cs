@@ -40,7 +40,7 @@ public class SkipWindow : MaskedWindow
 
 	bool canSkip
 	{
-		get { return Info.GetGeneralLevelIndex(Profile.lastLevel.id) + Profile.skipsCount >= targetIndex; }
+		get { return Profile.skipsCount >= cost; }
 	}
 
 	void OnSkipsCountChange()
