@@ -204,7 +204,7 @@ public class AdsManager : MonoBehaviour, IBannerAdListener, IInterstitialAdListe
         Appodeal.setInterstitialCallbacks(this);
         Appodeal.setRewardedVideoCallbacks(this);
         Appodeal.setAutoCache(Appodeal.INTERSTITIAL, false);
-        Appodeal.setAutoCache(Appodeal.REWARDED_VIDEO, false);
+        Appodeal.setAutoCache(Appodeal.REWARDED_VIDEO, true);
 
         Appodeal.initialize(appKey, Appodeal.BANNER | Appodeal.INTERSTITIAL | Appodeal.REWARDED_VIDEO,
             appodealGdpr);

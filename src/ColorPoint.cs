@@ -164,7 +164,10 @@ public class ColorPoint : MonoBehaviour
 
 	void OnCollisionStay2D(Collision2D collision)
 	{
-		nameOfOuterArea = string.Empty;
+		if (nameOfOuterArea == collision.gameObject.name)
+		{
+			nameOfOuterArea = string.Empty;
+		}
 		if (collision.gameObject.name.StartsWith("Area"))
 		{
 			ColorArea colorArea = collision.gameObject.GetComponent<ColorArea>();
@@ -506,8 +509,8 @@ public class ColorPoint : MonoBehaviour
 
 		float x = Mathf.Round(this.transform.localPosition.x * 100f) / 100f;
 		float y = Mathf.Round(this.transform.localPosition.y * 100f) / 100f;
-		json += "\"x\":" + x + ",";
-		json += "\"y\":" + y;
+		json += "\"x\":" + x.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
+		json += "\"y\":" + y.ToString(System.Globalization.CultureInfo.InvariantCulture);
 		if (!string.IsNullOrEmpty(this.info.parentId))
 		{
 			json += ",\"p\":" + this.info.parentId;

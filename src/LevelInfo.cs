@@ -60,7 +60,8 @@ public class LevelInfo {
       bool readFlag = false;
       List<float> coords = new List<float>();
       string nums = "-1234567890";
-      var lines = shapesData.text.Split('\n');
+      // The closing line ends the coordinates of the last shape, like the start of a new one.
+      var lines = (shapesData.text + "\nEnd").Split('\n');
       for (int i = 0; i < lines.Length; i++) {
          string line = lines[i].Trim();
          if (line.EndsWith(";")) {
@@ -96,7 +97,7 @@ public class LevelInfo {
                double coord = double.Parse(strs[j]) / 352775.0;
                coords.Add((float)coord);
             }
-         } else if (readFlag) {
+         } else if (readFlag && line.Length > 0) {
             var strs = line.Split(' ');
             for (int j = 0; j < strs.Length; j++) {
                double coord = double.Parse(strs[j]) / 352775.0;

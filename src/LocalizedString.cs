@@ -65,7 +65,7 @@ public class LocalizedString  {
       var keys = new List<string>(values.Keys);
       for (int i = 0; i < keys.Count; i++)
       {
-         json += "\"" + keys[i] + "\":\"" + values[keys[i]] + "\"";
+         json += "\"" + keys[i] + "\":\"" + values[keys[i]].Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("\n", "\\n").Replace("\r", "\\r") + "\"";
          if (i < keys.Count - 1) {
             json += ",";
          }

@@ -1,5 +1,6 @@
 // Stand-in for the Appodeal ads add-on: no ad service can be had, so every call prints one
-// "ads: ..." line and answers at once through whichever listeners were set.
+// "ads: ..." line and answers at once through whichever listeners were set. A rewarded video loads
+// when it is cached, or on its own when auto-cache is on, and only a loaded one is shown.
 using System;
 using System.Globalization;
 using AppodealAds.Unity.Common;
@@ -53,6 +54,8 @@ namespace AppodealAds.Unity.Api
         private static IBannerAdListener bannerListener;
         private static IInterstitialAdListener interstitialListener;
         private static IRewardedVideoAdListener rewardedListener;
+        private static bool rewardedAutoCache;
+        private static bool rewardedLoaded;
 
         // Silent on purpose: the game disables some twenty networks in a row.
         public static void disableNetwork(string network)
@@ -90,12 +93,16 @@ namespace AppodealAds.Unity.Api
         public static void setAutoCache(int adTypes, bool autoCache)
         {
             Console.WriteLine("ads: setAutoCache " + TypeNames(adTypes) + " autoCache=" + autoCache);
+            if ((adTypes & REWARDED_VIDEO) != 0)
+                rewardedAutoCache = autoCache;
         }
 
         // The answers below do not depend on consent.
         public static void initialize(string appKey, int adTypes, bool consent)
         {
             Console.WriteLine("ads: initialize " + TypeNames(adTypes) + " consent=" + consent);
+            if ((adTypes & REWARDED_VIDEO) != 0 && rewardedAutoCache)
+                cache(REWARDED_VIDEO);
         }
 
         public static void cache(int adTypes)
@@ -103,9 +110,14 @@ namespace AppodealAds.Unity.Api
             Console.WriteLine("ads: cache " + TypeNames(adTypes));
             if ((adTypes & INTERSTITIAL) != 0 && interstitialListener != null)
                 interstitialListener.onInterstitialLoaded(false);
+            if ((adTypes & REWARDED_VIDEO) != 0 && rewardedListener != null)
+            {
+                rewardedLoaded = true;
+                rewardedListener.onRewardedVideoLoaded(false);
+            }
         }
 
-        // True when the types include one this stand-in can show.
+        // True when the types include one this stand-in can show now.
         public static bool show(int adTypes)
         {
             Console.WriteLine("ads: show " + TypeNames(adTypes));
@@ -116,13 +128,17 @@ namespace AppodealAds.Unity.Api
                 interstitialListener.onInterstitialShown();
                 interstitialListener.onInterstitialClosed();
             }
-            if ((adTypes & REWARDED_VIDEO) != 0 && rewardedListener != null)
+            bool rewarded = (adTypes & REWARDED_VIDEO) != 0 && rewardedListener != null && rewardedLoaded;
+            if (rewarded)
             {
+                rewardedLoaded = false;
                 rewardedListener.onRewardedVideoShown();
                 rewardedListener.onRewardedVideoFinished(rewardAmount, "skips");
                 rewardedListener.onRewardedVideoClosed(true);
+                if (rewardedAutoCache)
+                    cache(REWARDED_VIDEO);
             }
-            return (adTypes & (AnyBanner | INTERSTITIAL | REWARDED_VIDEO)) != 0;
+            return (adTypes & (AnyBanner | INTERSTITIAL)) != 0 || rewarded;
         }
 
         public static void hide(int adTypes)

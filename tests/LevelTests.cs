@@ -137,6 +137,15 @@ public class LevelTests
     }
 
     [Fact]
+    public void DotsTouchingEachOtherInsideAFilledAreaBothBurst()
+    {
+        string output = GameRun.WithCompleted(2).Launch(Open(3) + "; drag Point1 0.4 -1.2; wait 1; drag Point2 1.5 -3; wait 3; show");
+        Assert.Equal("Area3 filled", GameRun.Line(output, "Area3"));
+        Assert.Null(GameRun.Line(output, "Point1"));
+        Assert.Null(GameRun.Line(output, "Point3"));
+    }
+
+    [Fact]
     public void DoubleTapSpreadsTheGroupAndEndsItsHint()
     {
         string output = GameRun.WithCompleted(3).Launch(Open(4) + "; show; tap Point1; tap Point1; wait 2; show; drag Point2 0 -6; wait 2; show");
