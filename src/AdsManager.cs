@@ -397,6 +397,9 @@ public class AdsManager : MonoBehaviour, IBannerAdListener, IInterstitialAdListe
 
     public void onInterstitialClosed()
     {
+        if (!interstitialShown)
+            return;
+
         interstitialShown = false;
 
         lastInterstitialTime = Time.unscaledTime;

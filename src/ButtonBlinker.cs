@@ -31,7 +31,7 @@ public class ButtonBlinker : MonoBehaviour
 		if (blinkingPause > 0)
 		{
 			// The tween only serves as a real-time timer; the animated value itself is never read.
-			DOTween.To(() => delayFactor, x => delayFactor = x, 1.0f, blinkingPause).SetUpdate(true).OnComplete(PauseComplete);
+			delayTween = DOTween.To(() => delayFactor, x => delayFactor = x, 1.0f, blinkingPause).SetUpdate(true).OnComplete(PauseComplete);
 		}
 		else
 		{
@@ -70,7 +70,7 @@ public class ButtonBlinker : MonoBehaviour
 		{
 			delayTween = DOTween.To(() => delayFactor, x => delayFactor = x, 1.0f, delay).SetUpdate(true).OnComplete(DelayComplete);
 		}
-		else
+		else if (gameObject.activeInHierarchy)
 		{
 			StartCoroutine(WaitingForActive());
 		}

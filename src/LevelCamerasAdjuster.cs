@@ -48,9 +48,9 @@ public class LevelCamerasAdjuster : MonoBehaviour
 			sizeAtCurrentAspectRatio = 8.6f;
 
 			Color boundColor = ScenesManager.instance.fill.color;
-			boundColor.r *= boundColor.r * 0.8f;
-			boundColor.g *= boundColor.g * 0.8f;
-			boundColor.b *= boundColor.b * 0.8f;
+			boundColor.r *= 0.8f;
+			boundColor.g *= 0.8f;
+			boundColor.b *= 0.8f;
 			boundColor = Color.Lerp(ScenesManager.instance.fill.color, boundColor, 0.3f);
 			if (this.leftBound != null)
 			{

@@ -46,7 +46,7 @@ public class LevelProfile {
    public string GetJSON() {
       string json = "{";
       json += "\"id\":\"" + id +"\",";
-      json += "\"s\":" + (int)_state + ",";
+      json += "\"s\":" + (int)_state;
       json += "}";
       return json;
    }

@@ -67,6 +67,9 @@ public class ScenesFill : MonoBehaviour
 		}
 
 		this.color = color;
+		Material newMat = new Material(fill.material);
+		newMat.color = color;
+		fill.material = newMat;
 		fill.transform.localPosition = Vector3.zero;
 		fill.transform.localScale = Vector3.one * 500;
 		fill.gameObject.SetActive(true);

@@ -38,6 +38,7 @@ public class ScenesManager : MonoBehaviour
 		else
 		{
 			DestroyImmediate(gameObject);
+			return;
 		}
 
 		backgroundColor = MyUtils.HexToColor("f2cf91");

@@ -1,6 +1,6 @@
 // Stand-in for the SimpleJSON add-on: a thin wrapper over System.Text.Json.Nodes holding only
 // what the game calls. A missing key, or a key/index asked of the wrong kind of node, gives
-// plain C# null. Trailing commas (the game's save text writes ",}") are accepted.
+// plain C# null. Trailing commas (saves of earlier versions end in ",}") are accepted.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text.Json;

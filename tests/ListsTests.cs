@@ -73,7 +73,7 @@ public class ListsTests
         Assert.DoesNotContain("SkipButton", shows[2]);
         Assert.Equal("Message \"Skip to this level for 3 skips? You have 3 skips.\" #ffffff", GameRun.Line(shows[3], "Message"));
         Assert.Contains("scene: Level\n", shows[3]);
-        Assert.Contains("{'id':'2','s':2,},{'id':'3','s':2,},{'id':'4','s':2,},{'id':'5','s':0,}", Progress(run));
+        Assert.Contains("{'id':'2','s':2},{'id':'3','s':2},{'id':'4','s':2},{'id':'5','s':0}", Progress(run));
         Assert.Contains("'sc':0,", Progress(run));
     }
 
@@ -93,7 +93,7 @@ public class ListsTests
         Assert.Contains("Background image #f2cf91", Item(shows[3], "EpisodeItem1"));
         Assert.StartsWith(shows[3].Replace(Item(shows[3], "GotSkipsDialog"), ""), shows[4]);
         Assert.Equal("EpisodeLabel \"Эпизод 2\" #ffffff", GameRun.Line(shows[5], "EpisodeLabel"));
-        Assert.Contains("{'id':'2','s':2,},{'id':'3','s':2,},{'id':'4','s':0,}", Progress(run));
+        Assert.Contains("{'id':'2','s':2},{'id':'3','s':2},{'id':'4','s':0}", Progress(run));
         Assert.Contains("'sc':19,", Progress(run));
     }
 }
