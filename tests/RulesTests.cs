@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -49,6 +51,13 @@ public class RulesTests
         Assert.Equal(5, info.areas[1].outlineCoords.Length);
         Assert.Equal(new Vector3(1, 2, 0), info.areas[1].fillCoords[0]);
         Assert.Same(info.colors[0], info.points[0].color);
+
+        // An empty line among the shapes, and coordinates that run to the end of the file.
+        Directory.CreateDirectory(Path.Combine(AppContext.BaseDirectory, "Resources", "Tests"));
+        File.WriteAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Tests", "shapes.txt"), "Polygon 0 0 352775 0 0 352775 0 0\n\nLine 0 0 352775 0\n0 352775 0 0\n");
+        var plain = new LevelInfo("Tests", SimpleJSON.JSON.Parse("{\"b\":\"ffffff\",\"s\":\"shapes\",\"cls\":[{\"id\":\"1\",\"h\":\"ff0000\"}],\"ars\":[{\"id\":\"1\",\"c\":\"1\"}],\"pts\":[]}"));
+        Assert.Equal(3, plain.areas[0].fillCoords.Length);
+        Assert.Equal(new Vector3(0, 1, 0), plain.areas[0].outlineCoords[2]);
     }
 
     [Fact]
