@@ -339,12 +339,12 @@ public class ColorPoint : MonoBehaviour
 		this.blinkTween = DOTween.To(() => { return blinkFactor; }, (x) => { blinkFactor = x; }, 0f, duration).SetDelay(delay)
 			.SetEase(ease)
 			.SetUpdate(true)
-			.OnStart(BllinkStart)
+			.OnStart(BlinkStart)
 			.OnUpdate(BlinkUpdate)
 			.OnComplete(BlinkComplete);
 	}
 
-	void BllinkStart()
+	void BlinkStart()
 	{
 		if (!_isActive)
 		{
@@ -359,8 +359,8 @@ public class ColorPoint : MonoBehaviour
 	{
 		if (grouped)
 		{
-			float blinkFactor2 = 1f - blinkFactor;
-			float factor = 1f + 0.3f * Mathf.Sin(blinkFactor2 * Mathf.PI * 2f * 2f) * blinkFactor;
+			float progress = 1f - blinkFactor;
+			float factor = 1f + 0.3f * Mathf.Sin(progress * Mathf.PI * 2f * 2f) * blinkFactor;
 			this.fill.transform.localScale = Vector3.one * this.initBlinkScale * factor;
 			Color color = this.blink.material.color;
 			color.a = 0f;
@@ -368,8 +368,8 @@ public class ColorPoint : MonoBehaviour
 		}
 		else
 		{
-			float blinkFactor2 = 1f - blinkFactor;
-			this.blink.transform.localScale = new Vector3(1f + 0.5f * blinkFactor2, 1f + 0.5f * blinkFactor2, 1f) *
+			float progress = 1f - blinkFactor;
+			this.blink.transform.localScale = new Vector3(1f + 0.5f * progress, 1f + 0.5f * progress, 1f) *
 			                                  this.initBlinkScale;
 			Color color = this.blink.material.color;
 			color.a = blinkFactor * 0.8f;

@@ -41,11 +41,11 @@ public class CompletedLevelItem : LevelItem
 
     private void DrawFill(GameObject area, Vector3[] coords, Color color)
     {
-        CanvasRenderer cr = area.GetComponent<CanvasRenderer>();
+        CanvasRenderer canvasRenderer = area.GetComponent<CanvasRenderer>();
         Material mat = new Material(areaMaterial);
         mat.color = color;
-        cr.SetMaterial(mat, null);
-        Mesh m = new Mesh();
+        canvasRenderer.SetMaterial(mat, null);
+        Mesh mesh = new Mesh();
 
         List<Vector3> vertices = new List<Vector3>(coords);
         if (vertices[0].Equals(vertices[vertices.Count - 1]))
@@ -58,33 +58,33 @@ public class CompletedLevelItem : LevelItem
         }
 
         List<int> triangles = new List<int>();
-        int firState = 0;
-        int secState = vertices.Count - 1;
+        int first = 0;
+        int last = vertices.Count - 1;
         while (true)
         {
-            triangles.Add(firState);
-            triangles.Add(firState + 1);
-            triangles.Add(secState);
+            triangles.Add(first);
+            triangles.Add(first + 1);
+            triangles.Add(last);
 
-            if (firState + 1 == secState - 1)
+            if (first + 1 == last - 1)
             {
                 break;
             }
 
-            triangles.Add(firState + 1);
-            triangles.Add(secState - 1);
-            triangles.Add(secState);
-            firState++;
-            secState--;
+            triangles.Add(first + 1);
+            triangles.Add(last - 1);
+            triangles.Add(last);
+            first++;
+            last--;
 
-            if (firState + 1 == secState)
+            if (first + 1 == last)
             {
                 break;
             }
         }
 
-        m.SetVertices(vertices);
-        m.SetTriangles(triangles, 0);
-        cr.SetMesh(m);
+        mesh.SetVertices(vertices);
+        mesh.SetTriangles(triangles, 0);
+        canvasRenderer.SetMesh(mesh);
     }
 }

@@ -60,10 +60,10 @@ public class HandAnimation : MonoBehaviour
 	{
 		point.transform.localScale = Vector3.one * pointScale;
 		transform.position = fromPos;
-		moveTween = transform.DOMove(toPos, 1.0f).SetDelay(0.5f).SetEase(Ease.InOutCubic).SetUpdate(true).OnComplete(MoveBackrward);
+		moveTween = transform.DOMove(toPos, 1.0f).SetDelay(0.5f).SetEase(Ease.InOutCubic).SetUpdate(true).OnComplete(MoveBackward);
 	}
 
-	private void MoveBackrward()
+	private void MoveBackward()
 	{
 		pointScaleTween = point.transform.DOScale(0.0f, 0.2f).SetUpdate(true).SetEase(Ease.OutCubic);
 		transform.position = toPos;

@@ -34,7 +34,7 @@ public class LevelsList : MonoBehaviour
         for (int i = 0; i < episodeInfo.levels.Length; i++)
         {
             LevelProfile level = Profile.currentLevelsList.GetLevel(episodeInfo.levels[i].id);
-            AddEpisodeItem(i, level);
+            AddLevelItem(i, level);
         }
 
         Localizing.OnLanguageChange += OnLanguageChange;
@@ -53,7 +53,7 @@ public class LevelsList : MonoBehaviour
         this.title.text = title.ToUpper();
     }
 
-    private void AddEpisodeItem(int index, LevelProfile level)
+    private void AddLevelItem(int index, LevelProfile level)
     {
         GameObject source = sourceCompletedLevelItem;
         if (Profile.IsLevelLocked(level))

@@ -30,7 +30,7 @@ public class Lobby : MonoBehaviour
 		slogan.text = Strings.Get("Slogan");
 
 		sloganFactor = 0;
-		UpdateSclogan();
+		UpdateSlogan();
 
 		LevelProfile profile = new LevelProfile(string.Empty);
 		var levelFile = Resources.Load<TextAsset>("Levels/Logo/logo");
@@ -104,11 +104,11 @@ public class Lobby : MonoBehaviour
 	{
 		sloganTween = DOTween.To(() => sloganFactor, x => sloganFactor = x, 1f, 1)
 			.SetUpdate(true)
-			.OnUpdate(UpdateSclogan)
+			.OnUpdate(UpdateSlogan)
 			.OnComplete(ShowSloganComplete);
 	}
 
-	void UpdateSclogan()
+	void UpdateSlogan()
 	{
 		Color color = slogan.color;
 		color.a = sloganFactor;

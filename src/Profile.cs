@@ -127,15 +127,15 @@ public class Profile {
 	}
 
 	public static bool IsEpisodeCompleted(int episodeIndex) {
-		bool b = true;
+		bool completed = true;
 		for (int l = 0; l < Info.episodes[episodeIndex].levels.Length; l++) {
 			LevelProfile lvl = preset.GetLevel(Info.episodes[episodeIndex].levels[l].id);
 			if (lvl.state != LevelState.Completed) {
-				b = false;
+				completed = false;
 				break;
 			}
 		}
 
-		return b;
+		return completed;
 	}
 }

@@ -129,12 +129,12 @@ public class ScenesManager : MonoBehaviour
 	
 	IEnumerator _LoadSceneAdditive(string sceneName, bool canComplete = true)
 	{
-		AsyncOperation townLevelOperation = SceneManager.LoadSceneAsync(sceneName, LoadSceneMode.Additive);
-		while (!townLevelOperation.isDone)
+		AsyncOperation operation = SceneManager.LoadSceneAsync(sceneName, LoadSceneMode.Additive);
+		while (!operation.isDone)
 		{
 			yield return null;
 		}
-		yield return townLevelOperation;
+		yield return operation;
 
 		additiveLoadingStarted = false;
 

@@ -275,10 +275,10 @@ public class TouchManager : MonoBehaviour
     private void ProcessSceneTouches()
     {
         // Last frame's positions by fingerId, used below to work out each finger's movement.
-        Dictionary<int, Vector2> prevSceneTouchesPositons = new Dictionary<int, Vector2>();
+        Dictionary<int, Vector2> prevSceneTouchesPositions = new Dictionary<int, Vector2>();
         for (int i = 0; i < _sceneTouches.Count; i++)
         {
-            prevSceneTouchesPositons.Add(_sceneTouches[i].fingerId, _sceneTouches[i].position);
+            prevSceneTouchesPositions.Add(_sceneTouches[i].fingerId, _sceneTouches[i].position);
         }
 
         List<Touch> newSceneTouches = new List<Touch>();
@@ -306,9 +306,9 @@ public class TouchManager : MonoBehaviour
         Dictionary<int, Vector2> deltas = new Dictionary<int, Vector2>();
         for (int i = 0; i < newSceneTouches.Count; i++)
         {
-            if (prevSceneTouchesPositons.ContainsKey(newSceneTouches[i].fingerId))
+            if (prevSceneTouchesPositions.ContainsKey(newSceneTouches[i].fingerId))
             {
-                deltas.Add(newSceneTouches[i].fingerId, newSceneTouches[i].position - prevSceneTouchesPositons[newSceneTouches[i].fingerId]);
+                deltas.Add(newSceneTouches[i].fingerId, newSceneTouches[i].position - prevSceneTouchesPositions[newSceneTouches[i].fingerId]);
             }
             else
             {
@@ -400,10 +400,10 @@ public class TouchManager : MonoBehaviour
                 Vector2 center = Vector2.Lerp(_sceneTouches[0].position, _sceneTouches[1].position, 0.5f);
                 Vector2 delta = center - deltasCenter;
 
-                float currsceneDist = Vector2.Distance(p1d, p2d);
+                float prevSceneDist = Vector2.Distance(p1d, p2d);
 
                 float sceneDist = Vector2.Distance(_sceneTouches[0].position, _sceneTouches[1].position);
-                float distDelta = sceneDist - currsceneDist;
+                float distDelta = sceneDist - prevSceneDist;
 
                 OnZoom(new ZoomGesture
                 {

@@ -95,11 +95,11 @@ public class TutorialHandChapter : MonoBehaviour
                 Vector3 pointPos = point.transform.position;
                 List<ColorArea> areas = Level.instance.GetAreasByColor(point.info.colorId);
                 ColorArea area = null;
-                for (int i2 = 0; i2 < areas.Count; i2++)
+                for (int j = 0; j < areas.Count; j++)
                 {
-                    if (!areas[i2].filled)
+                    if (!areas[j].filled)
                     {
-                        area = areas[i2];
+                        area = areas[j];
                         break;
                     }
                 }

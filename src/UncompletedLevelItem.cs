@@ -39,10 +39,10 @@ public class UncompletedLevelItem : LevelItem
 
     private void DrawOutline(GameObject area, Vector3[] coords, Color color)
     {
-        LineRenderer lr = area.GetComponent<LineRenderer>();
-        Material mat = new Material(lr.material);
+        LineRenderer lineRenderer = area.GetComponent<LineRenderer>();
+        Material mat = new Material(lineRenderer.material);
         mat.color = color;
-        lr.material = mat;
+        lineRenderer.material = mat;
 
         List<Vector3> vertices = new List<Vector3>(coords);
         for (int i = 0; i < vertices.Count; i++)
@@ -50,7 +50,7 @@ public class UncompletedLevelItem : LevelItem
             vertices[i] *= 19.4f;
         }
 
-        lr.positionCount = vertices.Count;
-        lr.SetPositions(vertices.ToArray());
+        lineRenderer.positionCount = vertices.Count;
+        lineRenderer.SetPositions(vertices.ToArray());
     }
 }
