@@ -23,7 +23,7 @@ public class CanvasAdjuster : MonoBehaviour
 
     private void Adjust()
 	{
-		float aspect = (float)Screen.width / (float)Screen.height;
+		float aspect = (float)Screen.width / Screen.height;
 
 		// 9:16 = 0.5625
 		float defResVal = 0.5625f;

@@ -14,15 +14,14 @@ public class EpisodeInfo
 
     public EpisodeInfo(JSONNode jsonNode)
     {
-        id = (string)jsonNode["id"];
-        path = (string)jsonNode["p"];
+        id = jsonNode["id"];
+        path = jsonNode["p"];
         title = new LocalizedString(jsonNode["t"]);
 
         levels = new LevelIdInfo[jsonNode["lvs"].Count];
 
         for (var i = 0; i < jsonNode["lvs"].Count; i++) {
-            var l = new LevelIdInfo(jsonNode["lvs"][i]);
-            levels[i] = l;
+            levels[i] = new LevelIdInfo(jsonNode["lvs"][i]);
         }
     }
 }

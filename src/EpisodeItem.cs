@@ -24,7 +24,7 @@ public class EpisodeItem : MonoBehaviour {
 	}
 
 	protected virtual void OnLanguageChange() {
-		episodeLabel.text = string.Format((string)Strings.Get("EpisodesList_Episode"), episodeInfo.id);
+		episodeLabel.text = string.Format(Strings.Get("EpisodesList_Episode"), episodeInfo.id);
 		string s = episodeInfo.title;
 		title.text = s.ToUpper();
 	}

@@ -19,10 +19,10 @@ public class GotSkipsDialog : MaskedWindow
 		base.Start();
         mask.transform.position = messageLabel.transform.position;
 
-		string skipEnding = MyUtils.GetNumericEnding(skipsCount, (string)Strings.Get("Skip_One"),
-						(string)Strings.Get("Skip_Two"),
-						(string)Strings.Get("Skip_Five"));
-		messageLabel.text = string.Format((string)Strings.Get("GotSkipsDialog_Message"), skipsCount, skipEnding);
+		string skipEnding = MyUtils.GetNumericEnding(skipsCount, Strings.Get("Skip_One"),
+						Strings.Get("Skip_Two"),
+						Strings.Get("Skip_Five"));
+		messageLabel.text = string.Format(Strings.Get("GotSkipsDialog_Message"), skipsCount, skipEnding);
     }
 
     protected override void ShowWindowComplete()

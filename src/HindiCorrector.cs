@@ -184,7 +184,7 @@ public class HindiCorrector {
          char[] chars = words[j].ToCharArray();
          for (int i = 1; i < chars.Length; i++)
          {
-            if (chars[i] == (char)2367)
+            if (chars[i] == 'ि')
             {
                chars[i] = chars[i - 1];
                chars[i - 1] = 'ि';

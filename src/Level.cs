@@ -111,7 +111,7 @@ public class Level : MonoBehaviour
 	protected virtual void OnLanguageChange()
 	{
 		LevelIdInfo levelInfo = Info.GetLevel(Profile.currentLevel.id);
-		this.title.text = (string) levelInfo.title;
+		this.title.text = levelInfo.title;
 	}
 
 	#region Areas

@@ -41,7 +41,7 @@ public class LevelCamerasAdjuster : MonoBehaviour
 	void Adjust()
 	{
 		float aspectRatio = 16f / 9f;
-		float currentAspectRatio = (float) Screen.height / (float) Screen.width;
+		float currentAspectRatio = (float) Screen.height / Screen.width;
 		float sizeAtCurrentAspectRatio = currentAspectRatio * 9.6f / aspectRatio;
 		if (sizeAtCurrentAspectRatio < 8.6f)
 		{

@@ -26,23 +26,20 @@ public class LevelInfo {
 
       colors = new ColorInfo[jsonNode["cls"].Count];
       for (int i = 0; i < jsonNode["cls"].Count; i++) {
-         var colorInfo = new ColorInfo(jsonNode["cls"][i]);
-         colors[i] = colorInfo;
+         colors[i] = new ColorInfo(jsonNode["cls"][i]);
       }
 
       areas = new AreaInfo[jsonNode["ars"].Count];
       for (int i = 0; i < jsonNode["ars"].Count; i++) {
          var area = new AreaInfo(jsonNode["ars"][i]);
-         var color = GetColor(area.colorId);
-         area.color = color;
+         area.color = GetColor(area.colorId);
          areas[i] = area;
       }
 
       points = new PointInfo[jsonNode["pts"].Count];
       for (int i = 0; i < jsonNode["pts"].Count; i++) {
          var point = new PointInfo(jsonNode["pts"][i]);
-         var color = GetColor(point.colorId);
-         point.color = color;
+         point.color = GetColor(point.colorId);
          points[i] = point;
       }
 

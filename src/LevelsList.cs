@@ -49,7 +49,7 @@ public class LevelsList : MonoBehaviour
     protected virtual void OnLanguageChange()
     {
         episodeLabel.text = string.Format(Strings.Get("LevelsList_Episode"), episodeInfo.id);
-        string title = (string)episodeInfo.title;
+        string title = episodeInfo.title;
         this.title.text = title.ToUpper();
     }
 

@@ -37,8 +37,7 @@ public class Lobby : MonoBehaviour
 		if (levelFile != null)
 		{
 			var levelNode = SimpleJSON.JSON.Parse(levelFile.ToString());
-			var levelInfo = new LevelInfo("Levels/Logo", levelNode);
-			profile.info = levelInfo;
+			profile.info = new LevelInfo("Levels/Logo", levelNode);
 		}
 		Profile.currentLevel = profile;
 

@@ -15,7 +15,7 @@ public class PresetLevelsProfile : LevelsListProfile {
 			string json = PlayerPrefs.GetString(infoVarName);
 			SimpleJSON.JSONNode root = SimpleJSON.JSON.Parse(json);
 			for (int i = 0; i < root["lvs"].Count; i++) {
-				LevelProfile level = GetLevel((string)root["lvs"][i]["id"]);
+				LevelProfile level = GetLevel(root["lvs"][i]["id"]);
 				if (level != null) level.UpdateFromJSON(root["lvs"][i]);
 			}
 		}
@@ -30,8 +30,7 @@ public class PresetLevelsProfile : LevelsListProfile {
 			TextAsset text = Resources.Load<TextAsset>(levelPath);
 			if (text != null) {
 				SimpleJSON.JSONNode root = SimpleJSON.JSON.Parse(text.ToString());
-				LevelInfo info = new LevelInfo(episodePath, root);
-				level.info = info;
+				level.info = new LevelInfo(episodePath, root);
 			}
 		}
 		return level;

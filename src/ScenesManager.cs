@@ -113,8 +113,7 @@ public class ScenesManager : MonoBehaviour
 			AdsManager.ShowBanner();
 		}
 
-		LoadSceneMode loadMode = LoadSceneMode.Single;
-		AsyncOperation operation = SceneManager.LoadSceneAsync(currentScene, loadMode);
+		AsyncOperation operation = SceneManager.LoadSceneAsync(currentScene, LoadSceneMode.Single);
 		while (!operation.isDone)
 		{
 			yield return null;

@@ -268,8 +268,7 @@ public class TouchManager : MonoBehaviour
     private Vector3 GetSecondTouch(Vector3 firstTouch)
     {
         Vector3 diff = firstTouch - touchesCenter;
-        Vector3 result = touchesCenter - diff;
-        return result;
+        return touchesCenter - diff;
     }
 
     private void ProcessSceneTouches()
