@@ -42,9 +42,9 @@ public class App : MonoBehaviour
     {
         SoundManager.Init();
 
-        // A state of 0 on the preset's first level loads that level directly with its background
+        // An uncompleted first level of the preset loads that level directly with its background
         // colour; any other state goes to the Lobby.
-        if (Profile.preset.levels[0].state == 0) {
+        if (Profile.preset.levels[0].state == LevelState.Uncompleted) {
             Profile.currentLevelsList = Profile.preset;
             Profile.currentLevel = Profile.preset.levels[0];
             Profile.currentLevelsList.LoadLevelInfo(Profile.currentLevel.id);

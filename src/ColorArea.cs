@@ -303,7 +303,7 @@ public class ColorArea : MonoBehaviour
 
                 StartCoroutine(UnlockColliders());
                 StartCoroutine(DeactivatePoints());
-				SoundManager.PlaySoundFX("fill_area");
+				SoundManager.PlaySoundFX(SoundFX.FillArea);
             }
         }
     }

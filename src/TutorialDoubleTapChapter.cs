@@ -102,7 +102,7 @@ public class TutorialDoubleTapChapter : MonoBehaviour
             {
                 Vector3 pointPos = point.transform.position;
                 doubleTapAnimation.StartAnimation(pointPos);
-                TutorialMessageWindow.isTopPosition = pointPos.y < -3 || pointPos.y < -3;
+                TutorialMessageWindow.isTopPosition = pointPos.y < -3;
 
                 shown = true;
                 ShowMessage();

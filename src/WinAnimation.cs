@@ -39,7 +39,7 @@ public class WinAnimation : MonoBehaviour
 
         fade.gameObject.SetActive(true);
         fadeTween = fade.DOFade(1.0f, 0.5f).SetUpdate(true).OnComplete(FadeTweenComplete);
-        SoundManager.PlaySoundFX("win");
+        SoundManager.PlaySoundFX(SoundFX.Win);
     }
 
     private void FadeTweenComplete()
